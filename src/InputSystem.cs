@@ -37,8 +37,8 @@ public class InputSystem : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // buttomDown is true only in the frame the left button goes down; on mobile it is never
-        // set here.
+        // buttomDown is true only in the frame the left button goes down, or on mobile the frame
+        // a touch begins.
         if (!isMobile)
         {
             if (Input.GetMouseButtonDown(0))
@@ -46,6 +46,15 @@ public class InputSystem : MonoBehaviour
                 buttomDown = true;
                 return;
             }
+            buttomDown = false;
+        }
+        else if (Input.touchCount > 0)
+        {
+            myTouch = Input.GetTouch(0);
+            buttomDown = GetTouch();
+        }
+        else
+        {
             buttomDown = false;
         }
     }
