@@ -4,6 +4,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using static Stage;
 
 /// <summary>Level1, made in code where the engine would load it from its scene.</summary>
 public class Stage
@@ -170,10 +171,14 @@ public class Stage
         for (int i = 0; i < 500 && bird.transform.position.x < x; i++) Run(Frame);
     }
 
+    public static Vector2 Velocity(GameObject g) => g.GetComponent<Rigidbody2D>()?.velocity ?? Vector2.zero;
+
+    public static GameObject[] Find(string name) => GameObject.FindGameObjectsWithTag("Untagged").Where(g => g.name == name).ToArray();
+
     /// <summary>Delivers one contact to both objects, with their relative velocity.</summary>
     public static void Contact(GameObject a, GameObject b, bool stay = false)
     {
-        Vector2 va = a.GetComponent<Rigidbody2D>()?.velocity ?? Vector2.zero, vb = b.GetComponent<Rigidbody2D>()?.velocity ?? Vector2.zero;
+        Vector2 va = Velocity(a), vb = Velocity(b);
         string message = stay ? "OnCollisionStay2D" : "OnCollisionEnter2D";
         a.SendMessage(message, new Collision2D(b, va - vb));
         b.SendMessage(message, new Collision2D(a, vb - va));
@@ -192,74 +197,73 @@ public static class Program
         Console.WriteLine($"loaded {bird.name}: kinematic {bird.GetComponent<Rigidbody2D>().isKinematic}, " +
             $"sounds {bird.GetComponent<AudioSource>().clip.name} and {s.sling.audioSource.clip.name}");
         s.Release(-8, -1);
-        var velocity = bird.GetComponent<Rigidbody2D>().velocity;
+        var velocity = Velocity(bird);
         Console.WriteLine($"launched {bird.name} at {velocity}, speed {velocity.magnitude:F2}, sound {bird.GetComponent<AudioSource>().clip.name}");
         return bird;
     }
 
     public static void Main()
     {
-        var s = Stage.Build();
-        Stage.Run(0.1f);
+        var s = Build();
+        Run(0.1f);
         Damage pig1 = s.pigs[0], pig2 = s.pigs[1];
 
         var bird = Launch(s, 0);
-        Stage.FlyTo(bird, 1.5f);
+        FlyTo(bird, 1.5f);
         var dots = Enumerable.Range(0, s.path.transform.childCount).Select(i => s.path.transform.GetChild(i).gameObject.name);
         Console.WriteLine($"{s.path.transform.childCount} trail dots: {string.Join(", ", dots.Take(3))}, ...");
-        Stage.Contact(bird, pig1.gameObject);
+        Contact(bird, pig1.gameObject);
         Console.WriteLine($"{bird.name} hit {Show(pig1)}; bird on layer {bird.layer}, sound {bird.GetComponent<AudioSource>().clip.name}");
 
-        Stage.Contact(pig2.gameObject, s.block.gameObject, true);
+        Contact(pig2.gameObject, s.block.gameObject, true);
         Console.WriteLine($"{pig2.gameObject.name} touches the block: block standing {s.block.gameObject.activeSelf}");
-        Stage.Contact(bird, s.block.gameObject, true);
+        Contact(bird, s.block.gameObject, true);
         Console.WriteLine($"{bird.name} (tag {bird.tag}) rests on the block: block standing {s.block.gameObject.activeSelf}");
 
         pig2.GetComponent<Rigidbody2D>().velocity = new Vector2(0, -5);
-        Stage.Contact(pig2.gameObject, s.crate.gameObject);
+        Contact(pig2.gameObject, s.crate.gameObject);
         Console.WriteLine($"{pig2.gameObject.name} falls on the crate: crate standing {s.crate.gameObject.activeSelf}; " +
-            $"{Show(pig2)}, pushed to {pig2.GetComponent<Rigidbody2D>().velocity}; {Show(pig1)} (out of reach)");
+            $"{Show(pig2)}, pushed to {Velocity(pig2.gameObject)}; {Show(pig1)} (out of reach)");
 
         var bengBeng = Launch(s, 1);
-        Stage.FlyTo(bengBeng, 1.5f);
-        Stage.Tap();
+        FlyTo(bengBeng, 1.5f);
+        Tap();
         Console.WriteLine($"tap: {bengBeng.name} blasts at {bengBeng.transform.position}, sound {bengBeng.GetComponent<AudioSource>().clip.name}; {Show(pig1)}; " +
-            $"bird velocity {bengBeng.GetComponent<Rigidbody2D>().velocity}, sprite shown {bengBeng.GetComponent<SpriteRenderer>().enabled}");
+            $"bird velocity {Velocity(bengBeng)}, sprite shown {bengBeng.GetComponent<SpriteRenderer>().enabled}");
 
         var bilibili = Launch(s, 2);
-        Stage.FlyTo(bilibili, -3);
-        Stage.Tap();
-        var copies = GameObject.FindGameObjectsWithTag("Untagged").Where(g => g.name == "SmallBird(Clone)")
-            .Select(g => g.GetComponent<Rigidbody2D>().velocity);
+        FlyTo(bilibili, -3);
+        Tap();
+        var copies = Find("SmallBird(Clone)").Select(Velocity);
         Console.WriteLine($"tap: {bilibili.name} splits into {string.Join(", ", copies)}; itself shown {bilibili.GetComponent<SpriteRenderer>().enabled}");
 
         var kaiya = Launch(s, 3);
-        Stage.FlyTo(kaiya, -3);
-        Stage.Tap();
-        var horse = GameObject.FindGameObjectsWithTag("Untagged").First(g => g.name == "Horse(Clone)");
-        Console.WriteLine($"tap: {kaiya.name} is {kaiya.GetComponent<SpriteRenderer>().sprite.name}, velocity {kaiya.GetComponent<Rigidbody2D>().velocity}; " +
-            $"horse at {horse.transform.position} moving {horse.GetComponent<Rigidbody2D>().velocity}");
-        Stage.Contact(horse, pig2.gameObject);
+        FlyTo(kaiya, -3);
+        Tap();
+        var horse = Find("Horse(Clone)")[0];
+        Console.WriteLine($"tap: {kaiya.name} is {kaiya.GetComponent<SpriteRenderer>().sprite.name}, velocity {Velocity(kaiya)}; " +
+            $"horse at {horse.transform.position} moving {Velocity(horse)}");
+        Contact(horse, pig2.gameObject);
         Console.WriteLine($"the horse lands on {Show(pig2)}");
 
         var zhongli = Launch(s, 4);
-        Stage.FlyTo(zhongli, 0);
-        Stage.Tap();
-        var pillar = GameObject.FindGameObjectsWithTag("Untagged").First(g => g.name == "Pillar(Clone)");
+        FlyTo(zhongli, 0);
+        Tap();
+        var pillar = Find("Pillar(Clone)")[0];
         Console.WriteLine($"tap: {zhongli.name} raises a pillar at {pillar.transform.position}, sound {zhongli.GetComponent<AudioSource>().clip.name}");
-        Stage.Contact(pillar, pig1.gameObject);
+        Contact(pillar, pig1.gameObject);
         Console.WriteLine($"the pillar strikes {Show(pig1)}");
 
         s.buttons.NextScence();
         Console.WriteLine($"Next: moved on to {SceneManager.GetActiveScene().name}; music kept {s.music != null}");
         var another = new GameObject("Music") { tag = "Music" };
         another.AddComponent<InputSystem>();
-        Stage.Tap();
+        Tap();
         Console.WriteLine($"{another.name} of Level2 removed itself {another == null}; " +
             $"{GameObject.FindGameObjectsWithTag("Music").Length} music object; taps read by the first {InputSystem.inputSys == s.music && InputSystem.inputSys.buttomDown}");
 
         new GameObject("Buttons").AddComponent<ButtonManager>().GameQuit();
-        while (Stage.Run(Stage.Frame)) { }
+        while (Run(Frame)) { }
         Console.WriteLine("Quit: the frame loop has stopped");
     }
 }

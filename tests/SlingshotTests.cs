@@ -2,6 +2,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Stage;
 
 // The stand-in engine is one static world, so the tests take turns.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -10,8 +11,8 @@ public class SlingshotTests
 {
     static Stage Started()
     {
-        var s = Stage.Build();
-        Stage.Run(0.1f);
+        var s = Build();
+        Run(0.1f);
         return s;
     }
 
@@ -21,22 +22,28 @@ public class SlingshotTests
         s.sling.birds = new[] { s.sling.birds[slot] };
         s.Press();
         s.Release(-8, y);
-        Stage.Run(0.1f);
+        Run(0.1f);
         return s.sling.birds[0];
     }
-
-    static GameObject[] Find(string name) => GameObject.FindGameObjectsWithTag("Untagged").Where(g => g.name == name).ToArray();
 
     static void Hit(GameObject target, float speed)
     {
         var rock = new GameObject("Rock");
         rock.AddComponent<Rigidbody2D>().velocity = Velocity(target) + new Vector2(speed, 0);
-        Stage.Contact(rock, target);
+        Contact(rock, target);
+    }
+
+    /// <summary>A body with a collider on layer 0, which no blast's mask takes.</summary>
+    static GameObject Stone(Vector3 at)
+    {
+        var stone = new GameObject("Stone");
+        stone.transform.position = at;
+        stone.AddComponent<Collider2D>();
+        stone.AddComponent<Rigidbody2D>();
+        return stone;
     }
 
     static void Near(Vector3 expected, Vector3 actual) => Assert.True((expected - actual).magnitude < 1e-3f, $"{expected} != {actual}");
-
-    static Vector2 Velocity(GameObject g) => g.GetComponent<Rigidbody2D>().velocity;
 
     [Fact]
     public void PressLoadsDragAimsWithinReachAndReleaseLaunches()
@@ -49,8 +56,8 @@ public class SlingshotTests
         Assert.Equal("load", bird.GetComponent<AudioSource>().clip.name);
         Assert.True(s.sling.audioSource.isPlaying && s.sling.audioSource.clip == s.sling.slingshouAD);
 
-        Stage.Point(-9, -3);
-        Stage.Run(2 * Stage.Frame);
+        Point(-9, -3);
+        Run(2 * Frame);
         Vector3 aim = s.sling.aimPos.position, hand = s.sling.hander.position;
         Assert.Equal(1.5f, (hand - aim).magnitude, 3);
         Near((aim - hand).normalized, t.right);
@@ -82,8 +89,8 @@ public class SlingshotTests
         Assert.True(launched.x > 9);
 
         s.Press();
-        Stage.Point(-7, -1);
-        Stage.Run(Stage.Frame);
+        Point(-7, -1);
+        Run(Frame);
         Near(new Vector3(-7, -1), s.sling.hander.position);
         s.sling.gameObject.SendMessage("OnMouseUp");
         Near(launched, Velocity(bird));
@@ -99,22 +106,22 @@ public class SlingshotTests
         s.Press();
         s.Release(-8, -1);
         Assert.Equal(1, trail.childCount);
-        Stage.Run(0.4f);
+        Run(0.4f);
         Assert.Equal(new[] { "Dot(Clone)", "SmallDot(Clone)", "Dot(Clone)", "SmallDot(Clone)", "Dot(Clone)" },
             Enumerable.Range(0, trail.childCount).Select(i => trail.GetChild(i).gameObject.name));
 
-        Stage.Contact(bird, s.pigs[0].gameObject);
+        Contact(bird, s.pigs[0].gameObject);
         Assert.Equal(13, bird.layer);
         Assert.Equal("die", bird.GetComponent<AudioSource>().clip.name);
-        Stage.Run(0.5f);
+        Run(0.5f);
         Assert.Equal(5, trail.childCount);
         bird.GetComponent<AudioSource>().clip = null;
-        Stage.Contact(bird, s.pigs[1].gameObject);
+        Contact(bird, s.pigs[1].gameObject);
         Assert.Null(bird.GetComponent<AudioSource>().clip);
 
         s.Press();
         s.Release(-8, -1);
-        Stage.Run(Stage.Frame);
+        Run(Frame);
         Assert.Equal(1, trail.childCount);
         Assert.Equal("Dot(Clone)", trail.GetChild(0).gameObject.name);
     }
@@ -138,19 +145,19 @@ public class SlingshotTests
         Hit(pig.gameObject, 4.5f);
         Assert.False(pig.gameObject.activeSelf);
         var feathers = Find("Feathers(Clone)").Single();
-        Stage.Run(4.9f);
+        Run(4.9f);
         Assert.True(feathers != null);
-        Stage.Run(0.1f);
+        Run(0.1f);
         Assert.True(feathers == null);
     }
 
     [Fact]
     public void WithFewerThanFourSpritesATargetBreaksOnlyBelowZero()
     {
-        var s = Stage.Build();
+        var s = Build();
         var pig = s.pigs[0];
         pig.sprites = new Sprite[3];
-        Stage.Run(Stage.Frame);
+        Run(Frame);
         Hit(pig.gameObject, 12);
         Assert.Equal(0, pig.currentBlood);
         Assert.True(pig.gameObject.activeSelf);
@@ -164,12 +171,9 @@ public class SlingshotTests
     {
         var s = Started();
         Damage near = s.pigs[1], far = s.pigs[0];
-        var stone = new GameObject("Stone");
-        stone.transform.position = near.transform.position;
-        stone.AddComponent<Collider2D>();
-        stone.AddComponent<Rigidbody2D>();
+        var stone = Stone(near.transform.position);
 
-        Stage.Contact(new GameObject("Rock"), s.crate.gameObject);
+        Contact(new GameObject("Rock"), s.crate.gameObject);
         Near(new Vector2(0, 8), Velocity(near.gameObject));
         Assert.Equal(6, near.currentBlood, 3);
         Assert.Equal(10, far.currentBlood);
@@ -181,7 +185,7 @@ public class SlingshotTests
         Hit(near.gameObject, 0);
         Assert.Same(near.sprites[1], near.GetComponent<SpriteRenderer>().sprite);
         var blast = Find("Blast(Clone)").Single();
-        Stage.Run(4);
+        Run(4);
         Assert.True(blast == null);
     }
 
@@ -190,9 +194,9 @@ public class SlingshotTests
     {
         var s = Started();
         var block = s.block.gameObject;
-        Stage.Contact(s.pigs[0].gameObject, block, true);
+        Contact(s.pigs[0].gameObject, block, true);
         Assert.True(block.activeSelf);
-        Stage.Contact(s.sling.birds[0], block, true);
+        Contact(s.sling.birds[0], block, true);
         Assert.False(block.activeSelf);
     }
 
@@ -200,21 +204,21 @@ public class SlingshotTests
     public void ATapIsReadForOneFrameFromTheButtonOrABeginningTouch()
     {
         var input = Started().music;
-        Stage.Tap();
+        Tap();
         Assert.True(input.buttomDown);
-        Stage.Run(Stage.Frame);
+        Run(Frame);
         Assert.False(input.buttomDown);
 
         input.isMobile = true;
-        Stage.Tap();
+        Tap();
         Assert.False(input.buttomDown);
         foreach (var phase in new[] { TouchPhase.Moved, TouchPhase.Began })
         {
             Input.touches = new[] { new Touch { phase = phase } };
-            Stage.Run(Stage.Frame);
+            Run(Frame);
             Assert.Equal(phase == TouchPhase.Began, input.buttomDown);
         }
-        Stage.Run(Stage.Frame);
+        Run(Frame);
         Assert.False(input.buttomDown);
     }
 
@@ -224,16 +228,13 @@ public class SlingshotTests
         var s = Started();
         var bird = Shoot(s, 1, -1);
         var trail = s.path.transform;
-        Stage.FlyTo(bird, 1.5f);
+        FlyTo(bird, 1.5f);
         Damage pig = s.pigs[0], far = s.pigs[1];
-        var stone = new GameObject("Stone");
-        stone.transform.position = pig.transform.position;
-        stone.AddComponent<Collider2D>();
-        stone.AddComponent<Rigidbody2D>();
+        var stone = Stone(pig.transform.position);
         Vector2 dir = pig.transform.position - bird.transform.position;
         float falloff = (2 - dir.magnitude + 0.1f) / 2;
 
-        Stage.Tap();
+        Tap();
         Assert.Equal(10 - falloff * 5, pig.currentBlood, 3);
         Near(dir.normalized * 10 * falloff, Velocity(pig.gameObject));
         Assert.Equal(10, far.currentBlood);
@@ -245,8 +246,8 @@ public class SlingshotTests
         Assert.True(bird.activeSelf);
 
         int dots = trail.childCount;
-        Stage.Tap();
-        Stage.Run(4);
+        Tap();
+        Run(4);
         Assert.Equal(dots, trail.childCount);
         Assert.Equal(10 - falloff * 5, pig.currentBlood, 3);
         Assert.Empty(Find("Smoke(Clone)"));
@@ -264,8 +265,8 @@ public class SlingshotTests
         var s = Started();
         var bird = Shoot(s, 2);
         var v = Velocity(bird);
-        Stage.Tap();
-        Stage.Tap();
+        Tap();
+        Tap();
         var copies = Find("SmallBird(Clone)");
         Assert.Equal(3, copies.Length);
         for (int i = 0; i < 3; i++)
@@ -290,7 +291,7 @@ public class SlingshotTests
             split.splitBirds = split.splitBirds.Take(count).ToArray();
             var bird = Shoot(s, 2);
             var v = Velocity(bird);
-            Stage.Tap();
+            Tap();
             var copies = Find("SmallBird(Clone)");
             Assert.Equal(count, copies.Length);
             if (count == 1)
@@ -313,17 +314,17 @@ public class SlingshotTests
         var kaiya = bird.GetComponent<Kaiya>();
         var v = Velocity(bird);
         var at = bird.transform.position;
-        Stage.Tap();
+        Tap();
         Assert.Same(kaiya.spriteWuMa, bird.GetComponent<SpriteRenderer>().sprite);
         Assert.True(kaiya.second.enabled && !kaiya.first.enabled);
         Near(new Vector2(v.x, 5), Velocity(bird));
         var horse = Find("Horse(Clone)").Single();
-        Near(at + Vector3.up * 0.1f + Vector3.down * 5 * Stage.Frame, horse.transform.position);
+        Near(at + Vector3.up * 0.1f + Vector3.down * 5 * Frame, horse.transform.position);
         Near(Vector3.down * 5, Velocity(horse));
         Assert.Equal("neigh", bird.GetComponent<AudioSource>().clip.name);
 
         bird.GetComponent<Rigidbody2D>().velocity = v;
-        Stage.Tap();
+        Tap();
         Near(v, Velocity(bird));
         Assert.Single(Find("Horse(Clone)"));
     }
@@ -334,14 +335,14 @@ public class SlingshotTests
         var s = Started();
         var bird = Shoot(s, 4);
         float x = bird.transform.position.x;
-        Stage.Tap();
-        Stage.Tap();
+        Tap();
+        Tap();
         var pillar = Find("Pillar(Clone)").Single();
         Near(new Vector3(x, -1.5f, -0.1f), pillar.transform.position);
         Assert.Equal("rumble", bird.GetComponent<AudioSource>().clip.name);
-        Stage.Run(2.9f);
+        Run(2.9f);
         Assert.True(pillar != null);
-        Stage.Run(0.1f);
+        Run(0.1f);
         Assert.True(pillar == null);
     }
 
@@ -350,7 +351,7 @@ public class SlingshotTests
     {
         Program.Main();
         Assert.Equal("Level2", SceneManager.GetActiveScene().name);
-        Assert.False(Stage.Run(1));
+        Assert.False(Run(1));
     }
 
     [Fact]
@@ -394,7 +395,7 @@ public class SlingshotTests
         SceneManager.LoadScene("Level2");
         var another = new GameObject("Music") { tag = "Music" };
         another.AddComponent<InputSystem>();
-        Stage.Tap();
+        Tap();
         Assert.True(another == null);
         Assert.Single(GameObject.FindGameObjectsWithTag("Music"));
         Assert.Same(s.music, InputSystem.inputSys);
