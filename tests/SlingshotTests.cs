@@ -43,6 +43,14 @@ public class SlingshotTests
         return stone;
     }
 
+    static void LastsFor(GameObject effect, float seconds)
+    {
+        Run(seconds - 0.1f);
+        Assert.True(effect != null);
+        Run(0.1f);
+        Assert.True(effect == null);
+    }
+
     static void Near(Vector3 expected, Vector3 actual) => Assert.True((expected - actual).magnitude < 1e-3f, $"{expected} != {actual}");
 
     [Fact]
@@ -144,11 +152,7 @@ public class SlingshotTests
         }
         Hit(pig.gameObject, 4.5f);
         Assert.False(pig.gameObject.activeSelf);
-        var feathers = Find("Feathers(Clone)").Single();
-        Run(4.9f);
-        Assert.True(feathers != null);
-        Run(0.1f);
-        Assert.True(feathers == null);
+        LastsFor(Find("Feathers(Clone)").Single(), 5);
     }
 
     [Fact]
@@ -184,9 +188,7 @@ public class SlingshotTests
         Assert.Null(near.GetComponent<SpriteRenderer>().sprite);
         Hit(near.gameObject, 0);
         Assert.Same(near.sprites[1], near.GetComponent<SpriteRenderer>().sprite);
-        var blast = Find("Blast(Clone)").Single();
-        Run(4);
-        Assert.True(blast == null);
+        LastsFor(Find("Blast(Clone)").Single(), 4);
     }
 
     [Fact]
@@ -340,10 +342,7 @@ public class SlingshotTests
         var pillar = Find("Pillar(Clone)").Single();
         Near(new Vector3(x, -1.5f, -0.1f), pillar.transform.position);
         Assert.Equal("rumble", bird.GetComponent<AudioSource>().clip.name);
-        Run(2.9f);
-        Assert.True(pillar != null);
-        Run(0.1f);
-        Assert.True(pillar == null);
+        LastsFor(pillar, 3);
     }
 
     [Fact]
