@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Bird whose second tap, while armed after Shoot, blasts everything on layerMask within radous,
-/// then hides itself and stops moving.
+/// Bird whose second tap, while armed after Shoot and still flying, blasts everything on layerMask
+/// within radous, then hides itself and stops moving.
 /// </summary>
 public class BengBeng : Bird
 {
@@ -29,7 +29,7 @@ public class BengBeng : Bird
     // Update is called once per frame
     void Update()
     {
-        if (canBoom && InputSystem.inputSys.buttomDown) {
+        if (canBoom && isFlying && InputSystem.inputSys.buttomDown) {
             // Falloff uses the distance to each collider's nearest point, not its centre. With
             // radous 2, a point 0.5 away gives (2 - 0.5 + 0.1) / 2 = 0.8 of full force and damage.
             Collider2D[] collidersNearry = Physics2D.OverlapCircleAll(transform.position, radous, layerMask);

@@ -40,8 +40,8 @@ public class Kaiya : Bird {
             veocity += Vector2.up * upSpeed;
             rigidbody2.velocity = veocity;
 
-            // Subtracting Vector3.down puts the horse 0.1 above the bird, not below it.
-            Rigidbody2D objRigid = Instantiate(horse, transform.position - Vector3.down * 0.1f, Quaternion.identity).GetComponent<Rigidbody2D>();
+            // The horse starts 0.1 below the bird and moves down, away from it.
+            Rigidbody2D objRigid = Instantiate(horse, transform.position + Vector3.down * 0.1f, Quaternion.identity).GetComponent<Rigidbody2D>();
             if (objRigid != null) {
                 objRigid.velocity = (Vector2)Vector3.down * upSpeed;
             }

@@ -255,6 +255,20 @@ public class SlingshotTests
         Assert.Empty(Find("Smoke(Clone)"));
     }
 
+    [Fact]
+    public void ABengBengThatLandedNoLongerBlasts()
+    {
+        var s = Started();
+        var bird = Shoot(s, 1, -1);
+        FlyTo(bird, 1.5f);
+        Contact(bird, s.pigs[0].gameObject);
+        float blood = s.pigs[0].currentBlood;
+        Tap();
+        Assert.Equal(blood, s.pigs[0].currentBlood);
+        Assert.True(bird.GetComponent<SpriteRenderer>().enabled);
+        Assert.Empty(Find("Smoke(Clone)"));
+    }
+
     static Vector2 Turn(Vector2 v, float degrees)
     {
         float r = degrees * Mathf.PI / 180;
@@ -321,7 +335,7 @@ public class SlingshotTests
         Assert.True(kaiya.second.enabled && !kaiya.first.enabled);
         Near(new Vector2(v.x, 5), Velocity(bird));
         var horse = Find("Horse(Clone)").Single();
-        Near(at + Vector3.up * 0.1f + Vector3.down * 5 * Frame, horse.transform.position);
+        Near(at + Vector3.down * (0.1f + 5 * Frame), horse.transform.position);
         Near(Vector3.down * 5, Velocity(horse));
         Assert.Equal("neigh", bird.GetComponent<AudioSource>().clip.name);
 
