@@ -32,21 +32,21 @@ public class BengBeng : Bird
         if (canBoom && isFlying && InputSystem.inputSys.buttomDown) {
             // Falloff uses the distance to each collider's nearest point, not its centre. With
             // radous 2, a point 0.5 away gives (2 - 0.5 + 0.1) / 2 = 0.8 of full force and damage.
-            Collider2D[] collidersNearry = Physics2D.OverlapCircleAll(transform.position, radous, layerMask);
-            foreach (Collider2D collider in collidersNearry) {
-                Vector2 closesPoint = collider.ClosestPoint(rigidbody2.position);
-                Vector2 dir = closesPoint - rigidbody2.position;
+            Collider2D[] collidersNearby = Physics2D.OverlapCircleAll(transform.position, radous, layerMask);
+            foreach (Collider2D collider in collidersNearby) {
+                Vector2 closestPoint = collider.ClosestPoint(rigidbody2.position);
+                Vector2 dir = closestPoint - rigidbody2.position;
                 // The extra 0.1 keeps an edge hit at exactly radous from scaling to zero; the
                 // result can exceed 1 when the nearest point lies inside the bird.
-                float meantanglePower = (radous - dir.magnitude + 0.1f) / radous;
+                float falloff = (radous - dir.magnitude + 0.1f) / radous;
                 //施加力
                 if (collider.attachedRigidbody != null) {
-                    collider.attachedRigidbody.AddForceAtPosition(forcePower * dir.normalized * meantanglePower, closesPoint, ForceMode2D.Impulse);
+                    collider.attachedRigidbody.AddForceAtPosition(forcePower * dir.normalized * falloff, closestPoint, ForceMode2D.Impulse);
                 }
                 //施加伤
                 Damage damage  = collider.GetComponent<Damage>();
                 if (damage != null) {
-                    damage.currentBlood -= meantanglePower * damaePower;
+                    damage.currentBlood -= falloff * damaePower;
                 }
             }
 

@@ -38,11 +38,11 @@ public class Bilibili : Bird
 
             if (splitBirds.Length != 0) {
                 Destroy(Instantiate(particupt, transform.position, Quaternion.identity), 4);
-                Vector3 veocity= rigidbody2.velocity;
+                Vector3 velocity= rigidbody2.velocity;
                 List<GameObject> newBirds = new List<GameObject>();
                 // Each copy spawns facing the current velocity, so its transform.right and up act
                 // as the heading axes for the fan below.
-                Quaternion quaternion = Quaternion.FromToRotation(Vector3.right, veocity);
+                Quaternion quaternion = Quaternion.FromToRotation(Vector3.right, velocity);
 
                 for (int i = 0; i < splitBirds.Length; i++) {
                     if (splitBirds[i] != null) {
@@ -64,14 +64,14 @@ public class Bilibili : Bird
                         float tempAngle = index * step - half;
                         float x = Mathf.Cos(tempAngle / 180f * Mathf.PI);
                         float y = Mathf.Sin(tempAngle / 180f * Mathf.PI);
-                        Vector3 newVeocity = newBird.transform.right * x + newBird.transform.up * y;
-                        newBird.transform.rotation = Quaternion.FromToRotation(Vector3.right, newVeocity);
+                        Vector3 newVelocity = newBird.transform.right * x + newBird.transform.up * y;
+                        newBird.transform.rotation = Quaternion.FromToRotation(Vector3.right, newVelocity);
 
                         var rigid2d = newBird.GetComponent<Rigidbody2D>();
                         var newBirdScript  = newBird.GetComponent<Bird>();
                         if (rigid2d != null) {
                             // All copies keep the parent's speed, only the direction changes.
-                            rigid2d.velocity = newVeocity.normalized * veocity.magnitude;
+                            rigid2d.velocity = newVelocity.normalized * velocity.magnitude;
                         }
                         if (newBirdScript != null) {
                             newBirdScript.Shoot();

@@ -29,17 +29,17 @@ public class Boom : MonoBehaviour
     private void OnCollisionEnter2D(Collision2D collision)
     {
         // Runs on any collision, including ones with objects outside layerMask.
-        Collider2D[] collidersNearry = Physics2D.OverlapCircleAll(transform.position, radous, layerMask);
-        foreach(Collider2D collider in collidersNearry) {
-            Vector2 closesPoint = collider.ClosestPoint(rigidbody2.position);
-            Vector2 dir = closesPoint - rigidbody2.position;
-            float meantanglePower = (radous - dir.magnitude + 0.1f) / radous;
+        Collider2D[] collidersNearby = Physics2D.OverlapCircleAll(transform.position, radous, layerMask);
+        foreach(Collider2D collider in collidersNearby) {
+            Vector2 closestPoint = collider.ClosestPoint(rigidbody2.position);
+            Vector2 dir = closestPoint - rigidbody2.position;
+            float falloff = (radous - dir.magnitude + 0.1f) / radous;
             if (collider.attachedRigidbody != null) {
-                collider.attachedRigidbody.AddForceAtPosition(forcePower * dir.normalized * meantanglePower, closesPoint, ForceMode2D.Impulse);
+                collider.attachedRigidbody.AddForceAtPosition(forcePower * dir.normalized * falloff, closestPoint, ForceMode2D.Impulse);
             }
             Damage damage  = collider.GetComponent<Damage>();
             if (damage != null) {
-               damage.currentBlood -= meantanglePower * damaePower;
+               damage.currentBlood -= falloff * damaePower;
             }
         }
 

@@ -14,13 +14,13 @@ public class Damage : MonoBehaviour
 
     //防止没有精灵的出现
     public Sprite[] sprites;
-    private SpriteRenderer spirteRender;
+    private SpriteRenderer spriteRenderer;
     private bool hasEnoughSprite;
     // Start is called before the first frame update
     void Start()
     {
         currentBlood = blood;
-        spirteRender = GetComponent<SpriteRenderer>(); ;
+        spriteRenderer = GetComponent<SpriteRenderer>(); ;
         // Needs at least four sprites, since indexes 1 to 3 are used; sprites[0] is never set
         // here.
         hasEnoughSprite = sprites.Length > 3? true : false;  
@@ -35,13 +35,13 @@ public class Damage : MonoBehaviour
     private void OnCollisionEnter2D(Collision2D collision)
     {
         //这个是碰撞物体的相对速度
-        float tempMagnitube = collision.relativeVelocity.magnitude;
+        float relativeSpeed = collision.relativeVelocity.magnitude;
 
-        if (tempMagnitube > minVeocity)
+        if (relativeSpeed > minVeocity)
         {
             // Only half the threshold is subtracted: with minVeocity 4 and impact speed 6, damage
             // is 6 - 2 = 4.
-            float temp = tempMagnitube - minVeocity / 2;  //计算出来的力
+            float temp = relativeSpeed - minVeocity / 2;  //计算出来的力
             currentBlood -= temp;
         }
 
@@ -54,15 +54,15 @@ public class Damage : MonoBehaviour
             if (percentage > 0.75f) return;
             if (percentage > 0.5f)
             {
-                spirteRender.sprite = sprites[1];
+                spriteRenderer.sprite = sprites[1];
                 return;
             } else if (percentage > 0.25f)
             {
-                spirteRender.sprite = sprites[2];
+                spriteRenderer.sprite = sprites[2];
                 return;
             } else if (percentage > 0f)
             {
-                spirteRender.sprite = sprites[3];
+                spriteRenderer.sprite = sprites[3];
                 return;
             }
             //在销毁之前生成粒子效果

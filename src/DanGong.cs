@@ -25,7 +25,7 @@ public class DanGong : MonoBehaviour
     void Start()
     {
         isMouseDown = false;
-        SlingShotInsit();
+        SlingShotInit();
         index = 0;
         audioSource = GetComponent<AudioSource>();
     }
@@ -71,7 +71,7 @@ public class DanGong : MonoBehaviour
 
     }
 
-    private void SlingShotInsit() 
+    private void SlingShotInit() 
     {
         hander.position = aimPos.position;
         lineRenderers[0].SetPosition(0, leftPoint.position);
@@ -92,9 +92,9 @@ public class DanGong : MonoBehaviour
                 currentObj = birds[index];
                 // Kinematic while held so gravity and hits do not pull it off the sling.
                 currentObj.GetComponent<Rigidbody2D>().isKinematic = true;
-                Bird birdScipt = currentObj.GetComponent<Bird>();
-                if (birdScipt != null) {
-                    birdScipt.LoadSlingShot();
+                Bird birdScript = currentObj.GetComponent<Bird>();
+                if (birdScript != null) {
+                    birdScript.LoadSlingShot();
                 }
             }
             index++;
@@ -130,6 +130,6 @@ public class DanGong : MonoBehaviour
         // Reset after every release so a press without a bird launches nothing.
         currentObj = null;
         isMouseDown = false;
-        SlingShotInsit();
+        SlingShotInit();
     }
 }

@@ -33,12 +33,12 @@ public class Kaiya : Bird {
             first.enabled = false;
 
             Rigidbody2D rigidbody2 = GetComponent<Rigidbody2D>();
-            Vector2 veocity = rigidbody2.velocity;
+            Vector2 velocity = rigidbody2.velocity;
             // Vertical speed is replaced, not added to, so the rise is always upSpeed whatever the
             // fall speed was.
-            veocity.y = 0;
-            veocity += Vector2.up * upSpeed;
-            rigidbody2.velocity = veocity;
+            velocity.y = 0;
+            velocity += Vector2.up * upSpeed;
+            rigidbody2.velocity = velocity;
 
             // The horse starts 0.1 below the bird and moves down, away from it.
             Rigidbody2D objRigid = Instantiate(horse, transform.position + Vector3.down * 0.1f, Quaternion.identity).GetComponent<Rigidbody2D>();

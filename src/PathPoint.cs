@@ -13,14 +13,14 @@ public class PathPoint : MonoBehaviour
 
     public float timeInterval;
 
-    private List<GameObject> pahtPoints;
+    private List<GameObject> pathPoints;
     private int lastIndex;
     // Start is called before the first frame update
     void Start()
     {
         // Assigned in Start; Createpath relies on it being set before any launch.
         pathPoint = this;
-        pahtPoints = new List<GameObject>();
+        pathPoints = new List<GameObject>();
     }
 
     // Update is called once per frame
@@ -33,7 +33,7 @@ public class PathPoint : MonoBehaviour
     {
         // 生成点数组
         GameObject tempObj = Instantiate(yuandian[lastIndex], pos, Quaternion.identity, transform);
-        pahtPoints.Add(tempObj);
+        pathPoints.Add(tempObj);
         lastIndex++;
         // Wraps so the prefabs repeat in order; an empty yuandian fails on the first call.
         if (lastIndex == yuandian.Length) {
@@ -42,8 +42,8 @@ public class PathPoint : MonoBehaviour
     }
 
     public void Clear() {
-        pahtPoints.ForEach(obj => Destroy(obj));
-        pahtPoints.Clear();
+        pathPoints.ForEach(obj => Destroy(obj));
+        pathPoints.Clear();
         lastIndex = 0;
     }
 }

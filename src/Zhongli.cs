@@ -5,12 +5,12 @@ using UnityEngine;
 /// </summary>
 public class Zhongli : Bird {
 
-    private bool isfire;
+    private bool isFire;
     public GameObject zhuObj;
     public AudioClip whenZhu;
     public float height;
     private void Awake() {
-        isfire = true;
+        isFire = true;
         isFlying = false;
         theAuiaoSrc = GetComponent<AudioSource>();
     }
@@ -23,14 +23,14 @@ public class Zhongli : Bird {
 
 
     private void ZhuZi() {
-        if (isfire) {
+        if (isFire) {
             // The pillar's y comes from height, not from the bird, and z -0.1 draws it in front.
             Destroy(Instantiate(zhuObj, new Vector3(transform.position.x, height, -0.1f), Quaternion.identity), 3);
             if (whenZhu != null && theAuiaoSrc != null) {
                 theAuiaoSrc.clip = whenZhu;
                 theAuiaoSrc.Play();
             }
-            isfire = false;
+            isFire = false;
         }
     }
 }
