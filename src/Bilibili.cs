@@ -46,8 +46,7 @@ public class Bilibili : Bird
 
                 for (int i = 0; i < splitBirds.Length; i++) {
                     if (splitBirds[i] != null) {
-                       GameObject temp = Instantiate(splitBirds[i], transform.position, quaternion);
-                        newBirds.Add(temp);
+                        newBirds.Add(Instantiate(splitBirds[i], transform.position, quaternion));
                     }
                 }
 

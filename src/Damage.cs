@@ -20,10 +20,10 @@ public class Damage : MonoBehaviour
     void Start()
     {
         currentBlood = blood;
-        spriteRenderer = GetComponent<SpriteRenderer>(); ;
+        spriteRenderer = GetComponent<SpriteRenderer>();
         // Needs at least four sprites, since indexes 1 to 3 are used; sprites[0] is never set
         // here.
-        hasEnoughSprite = sprites.Length > 3? true : false;  
+        hasEnoughSprite = sprites.Length > 3;
     }
 
     // Update is called once per frame
@@ -41,8 +41,7 @@ public class Damage : MonoBehaviour
         {
             // Only half the threshold is subtracted: with minVeocity 4 and impact speed 6, damage
             // is 6 - 2 = 4.
-            float temp = relativeSpeed - minVeocity / 2;  //计算出来的力
-            currentBlood -= temp;
+            currentBlood -= relativeSpeed - minVeocity / 2;  //计算出来的力
         }
 
         // Checked on every collision, so blast damage only changes the sprite or breaks the target

@@ -43,7 +43,7 @@ public class Kaiya : Bird {
             // The horse starts 0.1 below the bird and moves down, away from it.
             Rigidbody2D objRigid = Instantiate(horse, transform.position + Vector3.down * 0.1f, Quaternion.identity).GetComponent<Rigidbody2D>();
             if (objRigid != null) {
-                objRigid.velocity = (Vector2)Vector3.down * upSpeed;
+                objRigid.velocity = Vector3.down * upSpeed;
             }
 
             if (whenXiaMa != null && theAuiaoSrc != null) {

@@ -32,8 +32,7 @@ public class PathPoint : MonoBehaviour
     public void CreatePathPoints(Vector3 pos) 
     {
         // 生成点数组
-        GameObject tempObj = Instantiate(yuandian[lastIndex], pos, Quaternion.identity, transform);
-        pathPoints.Add(tempObj);
+        pathPoints.Add(Instantiate(yuandian[lastIndex], pos, Quaternion.identity, transform));
         lastIndex++;
         // Wraps so the prefabs repeat in order; an empty yuandian fails on the first call.
         if (lastIndex == yuandian.Length) {
